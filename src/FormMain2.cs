@@ -54,7 +54,7 @@ namespace VelbeTo
             if (!DownloadingOthers)
             {
                 DownloadingOthers = true;
-                string[] OthersList = Parameters.ReadAllString("otherboat.toadrena");
+                string[] OthersList = Parameters.ReadAllString("otherboat.toadrena").ToArray();
                 List<OtherBoatsConfigClass.OtherCfg> Others = new List<OtherBoatsConfigClass.OtherCfg>();
                 foreach (string Other in OthersList)
                 {
@@ -519,6 +519,7 @@ namespace VelbeTo
                 DownloadTimer.Start();
             }
             
+            CleanOldValues();
             UpdateCurrent();
 
             UpdateGraph();
@@ -1000,7 +1001,7 @@ namespace VelbeTo
                 Trk.Name = Name;
 
                 Trk.XDRvars.AllowNew = true;
-                string[] Maps = Parameters.ReadAllString("adrena.varxdr");
+                string[] Maps = Parameters.ReadAllString("adrena.varxdr").ToArray();
                 foreach (string Para in Maps)
                 {
                     AddXdr(Para, Trk.XDRvars);

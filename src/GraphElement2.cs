@@ -169,7 +169,7 @@ namespace VelbeTo
             // The loop tests only the first point on each pass, so it relies on the points being
             // in ascending time order.
             if (cartesianChart1.Series[0].Values.Count== 0) return;        
-            for (var i = 0; i < this.cartesianChart1.Series[0].Values.Count; i++)
+            while (this.cartesianChart1.Series[0].Values.Count > 0)
             {
                 if (((DateModel)(this.cartesianChart1.Series[0].Values[0])).DateTime < MinDT)
                 {

@@ -48,7 +48,12 @@ namespace VelbeTo
                 }
                 else if (State == ReadStateEnum.WaitForValue)
                 {
-                    if (!IsWhiteSpace(Ch))
+                    if (IsEndOfTheLine(Ch))
+                    {
+                        Header = "";
+                        State = ReadStateEnum.WaitForHeader;
+                    }
+                    else if (!IsWhiteSpace(Ch))
                     {
                         State = ReadStateEnum.Value;
                     }
@@ -62,10 +67,14 @@ namespace VelbeTo
                     {
                         Header += Ch;
                     }
+                    else if (IsEndOfTheLine(Ch))
+                    {
+                        // A name ended by a line break has no value: it is dropped.
+                        Header = "";
+                        State = ReadStateEnum.WaitForHeader;
+                    }
                     else
                     {
-                        // A name ended by a line break still moves to WaitForValue, so the value
-                        // is taken from the next non-blank line.
                         State = ReadStateEnum.WaitForValue;
                     }
                 }

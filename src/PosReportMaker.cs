@@ -42,7 +42,8 @@ namespace VelbeTo
             Val = "";
             double E = Math.Truncate(Math.Abs(Lat));
             double m = 60.0 * (Math.Abs(Lat) - E);
-            // A value rounding to 60.00 minutes yields "60.00" rather than carrying into degrees.
+            // Minutes that round to 60.00 carry into the degrees.
+            if (Math.Round(m, 2, MidpointRounding.AwayFromZero) >= 60.0) { E++; m = 0; }
             string m2 = m.ToString("00.00");
             Val = E.ToString("00") + "."+m2[0] + m2[1] + m2[3] + m2[4];
             if (Lat > 0.0)
@@ -64,6 +65,7 @@ namespace VelbeTo
             Val = "";
             double E = Math.Truncate(Math.Abs(Lon));
             double m = 60.0 * (Math.Abs(Lon) - E);
+            if (Math.Round(m, 2, MidpointRounding.AwayFromZero) >= 60.0) { E++; m = 0; }
             string m2 = m.ToString("00.00");
             Val = E.ToString("000") + "."+m2[0] + m2[1] + m2[3] + m2[4];
             if (Lon > 0.0)

@@ -1,0 +1,151 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace VelbeTo.Tests
+{
+    /// <summary>
+    /// Runs test bodies on one STA thread with a WinForms synchronization context: Mono's context
+    /// stays bound to the first thread that made one.
+    /// </summary>
+    static class Ui
+    {
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> Bodies = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+        static Ui()
+        {
+            Thread T = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                foreach (Action Body in Bodies.GetConsumingEnumerable()) Body();
+            }) { IsBackground = true };
+            T.SetApartmentState(ApartmentState.STA);
+            T.Start();
+        }
+
+        public static void Run(Action Body)
+        {
+            Exception Failure = null;
+            ManualResetEvent Done = new ManualResetEvent(false);
+            Bodies.Add(() =>
+            {
+                try { Body(); }
+                catch (Exception E) { Failure = E; }
+                foreach (Form F in Application.OpenForms.Cast<Form>().ToList()) F.Dispose();
+                Done.Set();
+            });
+            Done.WaitOne();
+            if (Failure != null)
+            {
+                throw new Exception(Failure.Message, Failure);
+            }
+        }
+
+        /// <summary>Pumps messages until Done is true, or throws after Seconds.</summary>
+        public static void Pump(Func<bool> Done, double Seconds = 10)
+        {
+            DateTime End = DateTime.UtcNow.AddSeconds(Seconds);
+            while (!Done())
+            {
+                if (DateTime.UtcNow > End) throw new TimeoutException("condition not met");
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>Once a modal form of type T is open, hands it to Act (from a timer of the UI loop).</summary>
+        public static void WhenShown<T>(Action<T> Act) where T : Form
+        {
+            System.Windows.Forms.Timer Poll = new System.Windows.Forms.Timer() { Interval = 50 };
+            Poll.Tick += (s, e) =>
+            {
+                T Shown = Application.OpenForms.OfType<T>().FirstOrDefault(F => F.Visible);
+                if (Shown != null)
+                {
+                    Poll.Stop();
+                    Act(Shown);
+                }
+            };
+            Poll.Start();
+        }
+
+        /// <summary>Answers Mono's save dialog with a file name, through its own Save button.</summary>
+        public static void AnswerSaveDialog(SaveFileDialog Dialog, string FileName)
+        {
+            System.Windows.Forms.Timer Poll = new System.Windows.Forms.Timer() { Interval = 50 };
+            Poll.Tick += (s, e) =>
+            {
+                Form DialogForm = (Form)Field(Dialog, "form", typeof(CommonDialog));
+                if (DialogForm != null && DialogForm.Visible)
+                {
+                    Poll.Stop();
+                    ((ComboBox)Field(Dialog, "fileNameComboBox", typeof(FileDialog))).Text = FileName;
+                    ((Button)Field(Dialog, "openSaveButton", typeof(FileDialog))).PerformClick();
+                }
+            };
+            Poll.Start();
+        }
+
+        public static object Field(object Owner, string Name, Type DeclaringType = null)
+        {
+            return (DeclaringType ?? Owner.GetType()).GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Owner);
+        }
+
+        public static object Call(object Owner, string Name, params object[] Args)
+        {
+            return Owner.GetType().GetMethod(Name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(Owner, Args);
+        }
+    }
+
+    /// <summary>The stub tracking server on a free port, reached as the program reaches it: through a proxy.</summary>
+    public sealed class StubServer : IDisposable
+    {
+        public readonly string DataFile = Path.GetTempFileName();
+        readonly Process Server;
+
+        public StubServer()
+        {
+            TcpListener Probe = new TcpListener(IPAddress.Loopback, 0);
+            Probe.Start();
+            int Port = ((IPEndPoint)Probe.LocalEndpoint).Port;
+            Probe.Stop();
+            string Dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(Dir, "stubs", "server", "tracking_server.py"))) Dir = Path.GetDirectoryName(Dir);
+            Server = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --port {1} --user demo --pass demo \"{2}\"",
+                Path.Combine(Dir, "stubs", "server", "tracking_server.py"), Port, DataFile)) { UseShellExecute = false, RedirectStandardError = true });
+            Server.BeginErrorReadLine();
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", Port);
+            for (int i = 0; i < 100; i++)
+            {
+                try { new TcpClient("127.0.0.1", Port).Close(); break; }
+                catch (SocketException) { Thread.Sleep(50); }
+            }
+        }
+
+        /// <summary>Writes the server's data: one row per line, "id;name;source;POSIX time;Name=value;...".</summary>
+        public void Data(params string[] Rows)
+        {
+            File.WriteAllLines(DataFile, Rows);
+        }
+
+        public static long Posix(DateTime Utc)
+        {
+            return (long)(Utc - new DateTime(1970, 1, 1)).TotalSeconds;
+        }
+
+        public void Dispose()
+        {
+            Server.Kill();
+            File.Delete(DataFile);
+        }
+    }
+}
