@@ -77,6 +77,8 @@ namespace VelbeTo
             double value = Math.Abs(Coord);
             left = (int)value;
             right = ((double)(value - left)) * (double)60;
+            // Minutes that round to 60.000 carry into the degrees.
+            if (Math.Round(right, 3, MidpointRounding.AwayFromZero) >= 60) { left++; right = 0; }
             // For 43.5125 this builds "4330.750,N". The substrings rebuild the value around a
             // literal '.', whatever separator the current culture produces, and the hemisphere
             // fills the next field.
@@ -93,6 +95,7 @@ namespace VelbeTo
             double value = Math.Abs(Coord);
             left = (int)value;
             right = ((double)(value - left)) * (double)60;
+            if (Math.Round(right, 3, MidpointRounding.AwayFromZero) >= 60) { left++; right = 0; }
             // Longitude uses three degree digits, so -5.25 gives "00515.000,W".
             res = left.ToString("000") + right.ToString("00.000") + "," + dir;
             return res.Substring(0, 5) + "." + res.Substring(6, 5);

@@ -106,10 +106,66 @@ namespace VelbeTo.Tests
         }
     }
 
+    /// <summary>Drives the program as a user does: settings, the V2 window, its Get Positions button.</summary>
+    static class App
+    {
+        public static readonly DateTime Now = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond);
+
+        public static void Configure(string Parameters = "", string Password = "demo")
+        {
+            Properties.Settings.Default.Reset();
+            Properties.Settings.Default.BoatId = "1234";
+            Properties.Settings.Default.UserLogin = "demo";
+            Properties.Settings.Default.Password = Password;
+            Properties.Settings.Default.Parameters = Parameters;
+        }
+
+        /// <summary>A row of boat 1234 from source 2, Minutes before now.</summary>
+        public static string Row(double Minutes, string Values)
+        {
+            return "1234;Velbeto;2;" + StubServer.Posix(Now.AddMinutes(-Minutes)) + ";" + Values;
+        }
+
+        public static FormMain2 Open()
+        {
+            FormMain2 F = new FormMain2();
+            F.Show();
+            Ui.Pump(() => ((DataGridView)Ui.Field(F, "dataGridView1")).DataSource != null);
+            return F;
+        }
+
+        public static string GetPositions(Form F, Keys Key = Keys.None)
+        {
+            ToolStripButton Button = (ToolStripButton)Ui.Field(F, "toolStripButton1");
+            if (Key == Keys.None) Button.PerformClick();
+            else Ui.Call(F, "FormMain2_KeyDown", F, new KeyEventArgs(Key));
+            Ui.Pump(() => Button.Enabled && Status(F) != "Connexion au server");
+            return Status(F);
+        }
+
+        public static string Status(Form F)
+        {
+            return ((ToolStripLabel)Ui.Field(F, "toolStripLabelStatus")).Text;
+        }
+
+        public static System.Data.DataTable Table(FormMain2 F, string Name)
+        {
+            return (System.Data.DataTable)Ui.Field(F, Name);
+        }
+
+        public static string TempDir()
+        {
+            string Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(Dir);
+            return Dir;
+        }
+    }
+
     /// <summary>The stub tracking server on a free port, reached as the program reaches it: through a proxy.</summary>
     public sealed class StubServer : IDisposable
     {
         public readonly string DataFile = Path.GetTempFileName();
+        public readonly WebProxy Proxy;
         readonly Process Server;
 
         public StubServer()
@@ -123,7 +179,7 @@ namespace VelbeTo.Tests
             Server = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --port {1} --user demo --pass demo \"{2}\"",
                 Path.Combine(Dir, "stubs", "server", "tracking_server.py"), Port, DataFile)) { UseShellExecute = false, RedirectStandardError = true });
             Server.BeginErrorReadLine();
-            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", Port);
+            WebRequest.DefaultWebProxy = Proxy = new WebProxy("127.0.0.1", Port);
             for (int i = 0; i < 100; i++)
             {
                 try { new TcpClient("127.0.0.1", Port).Close(); break; }
