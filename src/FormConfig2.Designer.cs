@@ -78,7 +78,7 @@ namespace VelbeTo
             this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
             this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
-            this.tableLayoutPanel1.Size = new System.Drawing.Size(464, 441);
+            this.tableLayoutPanel1.Size = new System.Drawing.Size(480, 520);
             this.tableLayoutPanel1.TabIndex = 0;
             // 
             // labelBoatId
@@ -222,6 +222,7 @@ namespace VelbeTo
             // 
             // buttonCancel
             // 
+            this.buttonCancel.AutoSize = true;
             this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.TabIndex = 1;
@@ -230,6 +231,7 @@ namespace VelbeTo
             // 
             // buttonOk
             // 
+            this.buttonOk.AutoSize = true;
             this.buttonOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.buttonOk.Name = "buttonOk";
             this.buttonOk.TabIndex = 0;
@@ -243,7 +245,7 @@ namespace VelbeTo
             this.AutoScaleDimensions = new System.Drawing.SizeF(8F, 16F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.buttonCancel;
-            this.ClientSize = new System.Drawing.Size(464, 441);
+            this.ClientSize = new System.Drawing.Size(480, 520);
             this.Controls.Add(this.tableLayoutPanel1);
             this.MinimizeBox = false;
             this.Name = "FormConfig2";

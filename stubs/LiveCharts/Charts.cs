@@ -68,9 +68,14 @@ namespace LiveCharts.Events
 
 namespace LiveCharts.Helpers
 {
+    internal struct ChartPoint
+    {
+        public double X, Y;
+    }
+
     internal interface IPointMapper
     {
-        PointF Map(object Value);
+        ChartPoint Map(object Value);
     }
 }
 
@@ -101,9 +106,9 @@ namespace LiveCharts.Configurations
             return this;
         }
 
-        PointF Helpers.IPointMapper.Map(object Value)
+        Helpers.ChartPoint Helpers.IPointMapper.Map(object Value)
         {
-            return new PointF((float)XGetter((T)Value), (float)YGetter((T)Value));
+            return new Helpers.ChartPoint { X = XGetter((T)Value), Y = YGetter((T)Value) };
         }
     }
 }
@@ -133,9 +138,9 @@ namespace LiveCharts.Geared
         public string Title { get; set; }
         public double AreaLimit { get; set; }
 
-        internal IEnumerable<PointF> Points()
+        internal IEnumerable<Helpers.ChartPoint> Points()
         {
-            return Values == null ? Enumerable.Empty<PointF>() : Values.Cast<object>().Select(Mapper.Map);
+            return Values == null ? Enumerable.Empty<Helpers.ChartPoint>() : Values.Cast<object>().Select(Mapper.Map);
         }
     }
 }
@@ -179,6 +184,7 @@ namespace LiveCharts.Wpf
 namespace LiveCharts.WinForms
 {
     using LiveCharts.Geared;
+    using LiveCharts.Helpers;
     using LiveCharts.Wpf;
 
     public class CartesianChart : Control
@@ -200,7 +206,7 @@ namespace LiveCharts.WinForms
             AxisX.Changed = AxisY.Changed = Series.Changed = Invalidate;
         }
 
-        IEnumerable<PointF> AllPoints()
+        IEnumerable<ChartPoint> AllPoints()
         {
             return Series.OfType<GLineSeries>().SelectMany(Serie => Serie.Points());
         }
@@ -208,7 +214,7 @@ namespace LiveCharts.WinForms
         /// <summary>The first X axis' limits, each NaN limit taken from the data.</summary>
         bool GetXRange(out double Min, out double Max)
         {
-            List<PointF> Points = AllPoints().ToList();
+            List<ChartPoint> Points = AllPoints().ToList();
             Min = AxisX.Count > 0 ? AxisX[0].MinValue : double.NaN;
             Max = AxisX.Count > 0 ? AxisX[0].MaxValue : double.NaN;
             if (double.IsNaN(Min)) Min = Points.Count > 0 ? Points.Min(P => P.X) : double.NaN;
@@ -237,10 +243,10 @@ namespace LiveCharts.WinForms
                 e.Graphics.DrawString(Label(XMin), Font, Brushes.Black, Plot.Left, Plot.Bottom + 2);
                 string MaxLabel = Label(XMax);
                 e.Graphics.DrawString(MaxLabel, Font, Brushes.Black, Plot.Right - e.Graphics.MeasureString(MaxLabel, Font).Width, Plot.Bottom + 2);
-                List<PointF> Shown = AllPoints().Where(P => P.X >= XMin && P.X <= XMax).ToList();
+                List<ChartPoint> Shown = AllPoints().Where(P => P.X >= XMin && P.X <= XMax).ToList();
                 if (Shown.Count > 0)
                 {
-                    float YMin = Shown.Min(P => P.Y), YMax = Shown.Max(P => P.Y);
+                    double YMin = Shown.Min(P => P.Y), YMax = Shown.Max(P => P.Y);
                     if (YMax <= YMin) { YMin -= 1; YMax += 1; }
                     e.Graphics.DrawString(YMax.ToString("0.##"), Font, Brushes.Black, 2, Plot.Top);
                     e.Graphics.DrawString(YMin.ToString("0.##"), Font, Brushes.Black, 2, Plot.Bottom - Font.Height);
@@ -249,7 +255,7 @@ namespace LiveCharts.WinForms
                     {
                         PointF[] Line = Serie.Points().Select(P => new PointF(
                             (float)(Plot.Left + (P.X - XMin) / (XMax - XMin) * Plot.Width),
-                            Plot.Bottom - (P.Y - YMin) / (YMax - YMin) * Plot.Height)).ToArray();
+                            (float)(Plot.Bottom - (P.Y - YMin) / (YMax - YMin) * Plot.Height))).ToArray();
                         if (Line.Length > 1)
                         {
                             e.Graphics.DrawLines(Pens.RoyalBlue, Line);
