@@ -160,6 +160,21 @@ namespace VelbeTo.Tests
                     GetPositions(F);
                     Assert.Equal(new[] { "Cog" }, Charts(F).Select(G => G.VarName));
                 }
+
+                // Ctrl held at start asks to clear the selection.
+                Ui.WhenShown<Form>(Ask => Ask.Text == "Graph Selection", Ask => Ask.DialogResult = DialogResult.Yes);
+                Ui.CtrlKey(true);
+                try
+                {
+                    using (FormMain2 F = Open())
+                    {
+                        Assert.Empty(Properties.Settings.Default.GraphSow);
+                    }
+                }
+                finally
+                {
+                    Ui.CtrlKey(false);
+                }
             });
         }
 

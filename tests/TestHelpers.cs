@@ -65,10 +65,15 @@ namespace VelbeTo.Tests
         /// <summary>Once a modal form of type T is open, hands it to Act (from a timer of the UI loop).</summary>
         public static void WhenShown<T>(Action<T> Act) where T : Form
         {
+            WhenShown(F => true, Act);
+        }
+
+        public static void WhenShown<T>(Func<T, bool> Which, Action<T> Act) where T : Form
+        {
             System.Windows.Forms.Timer Poll = new System.Windows.Forms.Timer() { Interval = 50 };
             Poll.Tick += (s, e) =>
             {
-                T Shown = Application.OpenForms.OfType<T>().FirstOrDefault(F => F.Visible);
+                T Shown = Application.OpenForms.OfType<T>().FirstOrDefault(F => F.Visible && Which(F));
                 if (Shown != null)
                 {
                     Poll.Stop();
@@ -93,6 +98,26 @@ namespace VelbeTo.Tests
                 }
             };
             Poll.Start();
+        }
+
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        static extern IntPtr XOpenDisplay(IntPtr Name);
+
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        static extern int XCloseDisplay(IntPtr Display);
+
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        static extern byte XKeysymToKeycode(IntPtr Display, IntPtr Keysym);
+
+        [System.Runtime.InteropServices.DllImport("libXtst.so.6")]
+        static extern int XTestFakeKeyEvent(IntPtr Display, uint Keycode, int IsPress, IntPtr Delay);
+
+        /// <summary>Presses or releases the left Ctrl key in the X server, as a user's hand does.</summary>
+        public static void CtrlKey(bool Down)
+        {
+            IntPtr Display = XOpenDisplay(IntPtr.Zero);
+            XTestFakeKeyEvent(Display, XKeysymToKeycode(Display, (IntPtr)0xffe3), Down ? 1 : 0, IntPtr.Zero);
+            XCloseDisplay(Display);
         }
 
         public static object Field(object Owner, string Name, Type DeclaringType = null)
