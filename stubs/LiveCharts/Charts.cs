@@ -40,12 +40,6 @@ namespace LiveCharts
             Changed?.Invoke();
         }
 
-        protected override void RemoveItem(int index)
-        {
-            base.RemoveItem(index);
-            Changed?.Invoke();
-        }
-
         protected override void ClearItems()
         {
             base.ClearItems();
