@@ -232,7 +232,6 @@ namespace VelbeTo
             // buttonOk
             // 
             this.buttonOk.AutoSize = true;
-            this.buttonOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.buttonOk.Name = "buttonOk";
             this.buttonOk.TabIndex = 0;
             this.buttonOk.Text = "OK";

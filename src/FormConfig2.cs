@@ -29,7 +29,6 @@ namespace VelbeTo
             if (!double.TryParse(textBoxPeriode.Text, NumberStyles.Any, new CultureInfo("en-us"), out Periode))
             {
                 // Download reads the period with double.Parse: the dialog stays open on it.
-                DialogResult = DialogResult.None;
                 textBoxPeriode.BackColor = Color.MistyRose;
                 textBoxPeriode.Focus();
                 return;
@@ -46,6 +45,7 @@ namespace VelbeTo
             Properties.Settings.Default.AdrenaWatchDir = textBoxAdrenaDir.Text;
             Properties.Settings.Default.Parameters = textBoxParameters.Text;
             Properties.Settings.Default.Save();
+            DialogResult = DialogResult.OK;
         }
 
         private void buttonAdrenaDir_Click(object sender, EventArgs e)

@@ -39,16 +39,29 @@ namespace VelbeTo.Tests
                 Server.Data("4321;Autre;2;" + Time + ";Sog=6", "4321;Autre;1;" + Time + ";Sog=7", "4321;Autre;3;" + (Time + 60) + ";Sog=8");
                 using (FormMain2 F = Open())
                 {
+                    bool? StayedOpen = null;
                     Configuration(F, C =>
                     {
                         ((TextBox)Ui.Field(C, "textBoxBoatId")).Text = "4321";
-                        ((TextBox)Ui.Field(C, "textBoxPeriode")).Text = "2.5";
+                        ((TextBox)Ui.Field(C, "textBoxPeriode")).Text = "deux";
                         CheckedListBox Sources = (CheckedListBox)Ui.Field(C, "checkedListBoxSources");
                         Sources.SetItemChecked(1, true);
                         Sources.SetItemChecked(2, true);
                         ((TextBox)Ui.Field(C, "textBoxParameters")).Text = "vars.order Sog";
                         Click(C, "buttonOk");
+                        // Checked once the dialog's own loop has run on: a bad period keeps it open.
+                        System.Windows.Forms.Timer Later = new System.Windows.Forms.Timer() { Interval = 200 };
+                        Later.Tick += (s, e) =>
+                        {
+                            Later.Stop();
+                            StayedOpen = C.Visible;
+                            ((TextBox)Ui.Field(C, "textBoxPeriode")).Text = "2.5";
+                            Click(C, "buttonOk");
+                        };
+                        Later.Start();
                     });
+                    Ui.Pump(() => StayedOpen != null);
+                    Assert.True(StayedOpen);
                     Assert.Equal("2 Nouvelles Positions", GetPositions(F));
                     Assert.Equal(8.0, Table(F, "CurrentValues").Rows.Find("Sog")["Value"]);
 
@@ -57,16 +70,6 @@ namespace VelbeTo.Tests
                         ((TextBox)Ui.Field(C, "textBoxBoatId")).Text = "9999";
                         Click(C, "buttonCancel");
                     });
-                    bool StayedOpen = false;
-                    Configuration(F, C =>
-                    {
-                        ((TextBox)Ui.Field(C, "textBoxBoatId")).Text = "9999";
-                        ((TextBox)Ui.Field(C, "textBoxPeriode")).Text = "deux";
-                        Click(C, "buttonOk");
-                        StayedOpen = C.Visible;
-                        Click(C, "buttonCancel");
-                    });
-                    Assert.True(StayedOpen);
                 }
                 Properties.Settings.Default.Reload();
                 Assert.Equal("4321", Properties.Settings.Default.BoatId);
