@@ -92,6 +92,10 @@ namespace VelbeTo
                         Obd.AddDownload(Other.Id, Other.Name, Other.LastRx, Other.Type, Other.Source);
                     }
                 }
+                else
+                {
+                    DownloadingOthers = false;
+                }
             }
         }
 
@@ -129,7 +133,7 @@ namespace VelbeTo
                 MeanCalcTimer.Stop();
                 MeanCalcStop = false;
             }
-            CalcMeans(GraphControl.XMin, GraphControl.XMax);
+            BeginInvoke(new MethodInvoker(() => CalcMeans(GraphControl.XMin, GraphControl.XMax)));
         }
 
         private void GraphControl_RangeChange(object sender, GraphMainControl.ChartUpdateEventArg e)
@@ -270,8 +274,8 @@ namespace VelbeTo
                             Calculators[i] = new MeanCalculator();
                     }
 
-                    string sFrom = From.ToString("MM/dd/yyyy HH:mm:ss");
-                    string sTo = To.ToString("MM/dd/yyyy HH:mm:ss"); 
+                    string sFrom = From.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                    string sTo = To.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture); 
                 
                     string Condition = "( Time >= #" + sFrom + "# ) AND ( Time <= #" + sTo + "# )";
                     DataRow[] rows = Values.Select(Condition);
@@ -786,6 +790,7 @@ namespace VelbeTo
 
             RefreshTimer = new Timer(10000);
             RefreshTimer.AutoReset = true;
+            RefreshTimer.SynchronizingObject = this;
             RefreshTimer.Elapsed += RefreshTimer_Elapsed;
             RefreshTimer.Start();
 
@@ -827,12 +832,13 @@ namespace VelbeTo
 
         private void DataGridView1_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if(e.ColumnIndex == 0)
+            if(e.ColumnIndex == 0 && e.RowIndex >= 0)
             {
-                CurrentValues.Rows[e.RowIndex][e.ColumnIndex] = !((bool)CurrentValues.Rows[e.RowIndex][e.ColumnIndex]);
+                DataRow Row = ((DataRowView)dataGridView1.Rows[e.RowIndex].DataBoundItem).Row;
+                Row[e.ColumnIndex] = !((bool)Row[e.ColumnIndex]);
                 dataGridView1.InvalidateCell(e.ColumnIndex, e.RowIndex);
-                string VarName = (string)CurrentValues.Rows[e.RowIndex][1];
-                if((bool)CurrentValues.Rows[e.RowIndex][e.ColumnIndex])
+                string VarName = (string)Row[1];
+                if((bool)Row[e.ColumnIndex])
                 {
                     foreach(object GE in tableLayoutPanel1.Controls)
                     {
@@ -852,7 +858,10 @@ namespace VelbeTo
                     {
                         if ((tableLayoutPanel1.Controls[i].GetType() == typeof(GraphElement2) && ((GraphElement2)tableLayoutPanel1.Controls[i]).VarName == VarName))
                         {
+                            GraphElement2 GE = (GraphElement2)tableLayoutPanel1.Controls[i];
                             tableLayoutPanel1.Controls.RemoveAt(i);
+                            GE.Close();
+                            GE.Dispose();
                         }
                     }
                 }
@@ -1162,6 +1171,10 @@ namespace VelbeTo
 
         private void toolStrip1_ItemAdded(object sender, ToolStripItemEventArgs e)
         {
+            if (e.Item is ControlTimeRangeToolStripItem)
+            {
+                return;
+            }
             ControlTimeRangeToolStripItem N = new ControlTimeRangeToolStripItem();
             toolStrip1.Items.Add(N);
             N.Alignment = ToolStripItemAlignment.Left;

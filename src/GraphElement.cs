@@ -19,9 +19,8 @@ namespace VelbeTo
 
         private double GetFormatedTime(DateTime Value)
         {
-            // This packs the time of day as h.mmss, so 14:35:20 becomes 14 + 0.35 + 0.0020 =
-            // 14.352. The date is dropped and the scale is not linear in time.
-            return Value.Hour + (((double)Value.Minute) / ((double)100)) + (((double)Value.Second) / ((double)10000));
+            // The chart's own date form (days since 1899-12-30): linear in time, date kept.
+            return Value.ToOADate();
         }
 
         private void RefreshData()

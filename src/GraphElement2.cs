@@ -129,6 +129,7 @@ namespace VelbeTo
                 {
                     this.cartesianChart1.AxisX[0].MaxValue = DTtoTick(Controller.XMax);
                 }
+                this.cartesianChart1.ResumeLayout();
             }
             catch
             {

@@ -35,22 +35,23 @@ namespace VelbeTo
         private void InsertFirstLine(int BoatHulls, string Name, string Type, double Lenght, double Width, double Version)
         {
             string line ="TCT \"<NAME>\" \"<TYPE>\" <LENGHT> <WIDTH> <HULL> V<VERSION>";
+            var culture = new System.Globalization.CultureInfo("EN-us");
             line = line.Replace("<NAME>", Name);            
             line = line.Replace("<TYPE>", Type);
-            line = line.Replace("<LENGHT>", Lenght.ToString("0.00"));
-            line = line.Replace("<WIDTH>", Width.ToString("0.00"));
+            line = line.Replace("<LENGHT>", Lenght.ToString("0.00", culture));
+            line = line.Replace("<WIDTH>", Width.ToString("0.00", culture));
             line = line.Replace("<HULL>", BoatHulls.ToString());
-            line = line.Replace("<VERSION>", Version.ToString("00.00"));
+            line = line.Replace("<VERSION>", Version.ToString("00.00", culture));
             WriteLine(line);
         }
 
         public void AddDataLine(DateTime DT, double Lat, double Lon, double Sog, double Cog, double Bsp, double Hdg, double Twd, double Twa, double Tws, double Baro)
         {
             string line = "$TANAV,<TIME>,A,<LAT>,<LON>,D,<SOG>,A,<COG>,A,<BSP>,M,<HDG>,A,<TWD>,A,000,A,0.0,A,<TWA>,A,<TWS>,A,0.0,N,0.0,C,I,<GPSTIME>,-1,FFFFFFFF000,IIIIII,IIIIIIIII,II,<BARO>,N,0.00,N,0.00,N,,,0,,,,,,,,,,,,,,,,,,,,,,0.0,000,C,0.0,000,A,0.0,0.00,-1,";
-            // EN-us fixes the decimal point as '.' for the numeric fields.
+            // EN-us fixes the decimal point as '.' for the numeric fields and '/' in the dates.
             var culture = new System.Globalization.CultureInfo("EN-us");
-            line = line.Replace("<TIME>", DT.ToString("dd/MM/yyyy HH:mm:ss"));
-            line = line.Replace("<GPSTIME>", DT.ToString("dd/MM/yyyy,HH:mm:ss"));
+            line = line.Replace("<TIME>", DT.ToString("dd/MM/yyyy HH:mm:ss", culture));
+            line = line.Replace("<GPSTIME>", DT.ToString("dd/MM/yyyy,HH:mm:ss", culture));
             line = line.Replace("<LAT>", LatDegToDegMin(Lat));
             line = line.Replace("<LON>", LonDegToDegMin(Lon));
             line = line.Replace("<SOG>", Sog.ToString("0.00", culture));

@@ -123,14 +123,17 @@ namespace VelbeTo
         }
 
         int NewPos;
+        bool DownloadOk;
         private void WebClient_DownloadDataCompleted(object sender, DownloadDataCompletedEventArgs e)
         {
             Console.WriteLine("Download Completed");
 
             Stream stream = null;
+            DownloadOk = false;
             try
             {
                 stream = new MemoryStream(e.Result);
+                DownloadOk = true;
             }
             catch { }
 
@@ -147,7 +150,7 @@ namespace VelbeTo
 
         private void OtherBoatDownloader_Disposed(object sender, EventArgs e)
         {
-            SetDownloadEnd(true, NewPos);
+            SetDownloadEnd(DownloadOk, NewPos);
         }
 
         private bool CheckHeader(string Str1, string Str2)
@@ -214,7 +217,7 @@ namespace VelbeTo
                     while (Line != null)
                     {
                         string[] Datas = Line.Split(',');
-                        if (DateTime.TryParseExact(Datas[TimestampId], "HH:mm:ss dd/MM/yyyy", null, System.Globalization.DateTimeStyles.None, out DateTime TimestampDT))
+                        if (DateTime.TryParseExact(Datas[TimestampId], "HH:mm:ss dd/MM/yyyy", Enus, System.Globalization.DateTimeStyles.None, out DateTime TimestampDT))
                         {
                             if (double.TryParse(Datas[LatId], System.Globalization.NumberStyles.Any, Enus, out double Lat) && double.TryParse(Datas[LonId], System.Globalization.NumberStyles.Any, Enus, out double Lon))
                             {
@@ -255,7 +258,11 @@ namespace VelbeTo
                         CurrentDownload.SinceDT = LastPointDT;
                     }
                 }
-                catch { }
+                catch
+                {
+                    Res = 0;
+                    DownloadOk = false;
+                }
 
                 TheDatas.Close();
             }

@@ -28,7 +28,7 @@ namespace VelbeTo
             Line += LatDegToEnt(Lat) + ";";
             Line += LonDegToEnt(Lon) + ";";
             // Two-digit year, 24-hour clock.
-            Line += PosDT.ToString("MM/dd/yy HH:mm:ss") + ";";
+            Line += PosDT.ToString("MM/dd/yy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + ";";
             WriteLine(Line);
         }
 

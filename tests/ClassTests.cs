@@ -54,22 +54,28 @@ namespace VelbeTo.Tests
         [Fact]
         public void JtzLinesCarryMinutesAndWrapAngles()
         {
-            JtzMaker J = new JtzMaker(2, "Boat", "Cata", 18, 4);
-            J.AddDataLine(new DateTime(2026, 3, 4, 5, 6, 7), 12.9999999, -5.25, 6.5, 40, 7.25, 38, -30, -45, 14, 1013);
-            string[] Lines = Encoding.GetEncoding(28591).GetString(J.ToArray()).Split(new[] { "\r\n" }, StringSplitOptions.None);
-            Assert.Equal("TCT \"Boat\" \"Cata\" 18.00 4.00 2 V07.03", Lines[0]);
-            Assert.StartsWith("$TANAV,04/03/2026 05:06:07,A,1300.000,N,00515.000,W,D,6.50,A,040,A,7.25,M,038,A,330,A,000,A,0.0,A,315,A,14.00,A,", Lines[1]);
-            Assert.Contains(",04/03/2026,05:06:07,", Lines[1]);
-            Assert.Contains(",1013.00,N,", Lines[1]);
-            Assert.Equal("", Lines[2]);
+            Ui.InCulture("de-DE", () =>
+            {
+                JtzMaker J = new JtzMaker(2, "Boat", "Cata", 18, 4);
+                J.AddDataLine(new DateTime(2026, 3, 4, 5, 6, 7), 12.9999999, -5.25, 6.5, 40, 7.25, 38, -30, -45, 14, 1013);
+                string[] Lines = Encoding.GetEncoding(28591).GetString(J.ToArray()).Split(new[] { "\r\n" }, StringSplitOptions.None);
+                Assert.Equal("TCT \"Boat\" \"Cata\" 18.00 4.00 2 V07.03", Lines[0]);
+                Assert.StartsWith("$TANAV,04/03/2026 05:06:07,A,1300.000,N,00515.000,W,D,6.50,A,040,A,7.25,M,038,A,330,A,000,A,0.0,A,315,A,14.00,A,", Lines[1]);
+                Assert.Contains(",04/03/2026,05:06:07,", Lines[1]);
+                Assert.Contains(",1013.00,N,", Lines[1]);
+                Assert.Equal("", Lines[2]);
+            });
         }
 
         [Fact]
         public void PositionReportCarriesLongitudeMinutes()
         {
-            PosReportMaker R = new PosReportMaker("Entete");
-            R.AddPos("B", 1, new DateTime(2026, 3, 4, 15, 6, 7), 0, -1.999999);
-            Assert.Equal("Entete\r\n1;B;00.0000S;002.0000W;03/04/26 15:06:07;\r\n", Encoding.UTF8.GetString(R.ToArray()));
+            Ui.InCulture("de-DE", () =>
+            {
+                PosReportMaker R = new PosReportMaker("Entete");
+                R.AddPos("B", 1, new DateTime(2026, 3, 4, 15, 6, 7), 0, -1.999999);
+                Assert.Equal("Entete\r\n1;B;00.0000S;002.0000W;03/04/26 15:06:07;\r\n", Encoding.UTF8.GetString(R.ToArray()));
+            });
         }
 
         static GraphMainControl Control(params double[] Minutes)

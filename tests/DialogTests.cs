@@ -145,7 +145,9 @@ namespace VelbeTo.Tests
                     Assert.Equal("2 Nouvelles Positions", GetPositions(F));
                     GraphElement[] Charts = ((TableLayoutPanel)Ui.Field(F, "tableLayoutPanel1")).Controls.OfType<GraphElement>().ToArray();
                     Assert.Equal(new[] { "Sog", "Cog" }, Charts.Select(G => G.VarName));
-                    Assert.Equal(2, ((System.Windows.Forms.DataVisualization.Charting.Chart)Ui.Field(Charts[0], "chart1")).Series[0].Points.Count);
+                    var Points = ((System.Windows.Forms.DataVisualization.Charting.Chart)Ui.Field(Charts[0], "chart1")).Series[0].Points;
+                    Assert.Equal(2, Points.Count);
+                    Assert.Equal(Now.AddMinutes(-20).ToOADate(), Points[0].XValue);
                     Properties.Settings.Default.Password = "wrong";
                     Assert.StartsWith("Erreur : ", GetPositions(F));
                 }

@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using static VelbeTo.Tests.App;
@@ -49,6 +50,9 @@ namespace VelbeTo.Tests
                     Assert.Empty(Properties.Settings.Default.GraphSow);
                     Assert.Equal(new[] { "Sog", "Bsp" }, Table(F, "CurrentValues").Rows.Cast<DataRow>().Select(R => (string)R["Name"]));
                     Assert.Equal(new[] { "Id", "Time", "Sog", "Bsp", "Lat", "Lon" }, Table(F, "Values").Columns.Cast<DataColumn>().Select(C => C.ColumnName));
+                    ToolStrip Strip = (ToolStrip)Ui.Field(F, "toolStrip1");
+                    Strip.Items.Add(new ToolStripButton());
+                    Assert.Single(Strip.Items.OfType<ControlTimeRangeToolStripItem>());
                 }
             });
         }
@@ -129,8 +133,15 @@ namespace VelbeTo.Tests
                     DataRow Baro = Table(F, "CurrentValues").Rows.Find("Baro");
                     Assert.Equal(1010.0, Baro["Value"]);
                     Assert.Equal(DBNull.Value, Baro["Age"]);
+                    // The refresh timer, made quick, writes the grid's table on the window's thread.
                     Sog["Age"] = DBNull.Value;
-                    Ui.Call(F, "RefreshTimer_Elapsed", null, null);
+                    int Writer = 0;
+                    Table(F, "CurrentValues").ColumnChanged += (s, e) => Writer = Thread.CurrentThread.ManagedThreadId;
+                    System.Timers.Timer Refresh = (System.Timers.Timer)Ui.Field(F, "RefreshTimer");
+                    Refresh.Interval = 50;
+                    Ui.Pump(() => Sog["Age"] != DBNull.Value);
+                    Refresh.Stop();
+                    Assert.Equal(Thread.CurrentThread.ManagedThreadId, Writer);
                     Assert.InRange(((TimeSpan)Sog["Age"]).TotalMinutes, 10, 11);
                 }
             });
@@ -150,7 +161,12 @@ namespace VelbeTo.Tests
                     Assert.Equal(new[] { "Sog" }, Charts(F).Select(G => G.VarName));
                     TickGraph(F, "Sog");
                     Assert.Empty(Charts(F));
-                    TickGraph(F, "Cog");
+                    // A header click (row -1, which Mono's grid does not raise) ticks nothing; in a grid sorted by name, row 0 is Cog.
+                    DataGridView Grid = (DataGridView)Ui.Field(F, "dataGridView1");
+                    Ui.Call(F, "DataGridView1_CellClick", Grid, new DataGridViewCellEventArgs(0, -1));
+                    Grid.Sort(Grid.Columns[1], System.ComponentModel.ListSortDirection.Ascending);
+                    Ui.Call(Grid, "OnCellClick", new DataGridViewCellEventArgs(0, 0));
+                    Assert.Equal(new[] { "Cog" }, Charts(F).Select(G => G.VarName));
                     F.Close();
                 }
                 Properties.Settings.Default.Reload();
@@ -181,7 +197,8 @@ namespace VelbeTo.Tests
         [Fact]
         public void TimeRangeMovesChartsAndGivesMeans()
         {
-            Ui.Run(() =>
+            // fi-FI writes "14.09.00" for a time.
+            Ui.Run(() => Ui.InCulture("fi-FI", () =>
             {
                 Configure("vars.order Lat,Sog,Cog,Twa\nvars.360 Cog\nvars.180 Twa");
                 Server.Data(Row(40, "Lat=43.1234567;Sog=6.04;Cog=350;Twa=170"), Row(30, "Lat=43.1234569;Sog=7.02;Cog=20;Twa=-170"), Row(20, "Lat=44;Sog=100;Cog=180;Twa=0"));
@@ -195,7 +212,11 @@ namespace VelbeTo.Tests
                     Start.Value = Now.AddMinutes(-45);
                     Stop.Value = Now.AddMinutes(-25);
                     DataTable Current = Table(F, "CurrentValues");
+                    int Window = Thread.CurrentThread.ManagedThreadId;
+                    bool OffThread = false;
+                    Current.ColumnChanged += (s, e) => OffThread |= Thread.CurrentThread.ManagedThreadId != Window;
                     Ui.Pump(() => Current.Rows.Find("Sog")["Mean"] as double? == 6.5);
+                    Assert.False(OffThread);
                     Assert.Equal(5.0, Current.Rows.Find("Cog")["Mean"]);
                     Assert.Equal(180.0, Current.Rows.Find("Twa")["Mean"]);
                     Assert.Equal(43.123457, Current.Rows.Find("Lat")["Mean"]);
@@ -208,7 +229,7 @@ namespace VelbeTo.Tests
                     Assert.True(ZoomedMin > Now.AddMinutes(-45).Ticks / 36000000000.0);
                     Ui.Pump(() => Start.Value > Now.AddMinutes(-45) && XAxis(Charts(F).Single(G => G.VarName == "Cog")).MinValue == ZoomedMin);
                 }
-            });
+            }));
         }
 
         [Fact]
@@ -291,6 +312,15 @@ namespace VelbeTo.Tests
                     Assert.StartsWith("TCT \"Autre\"", Lines[0]);
                     Assert.Equal(3, Lines.Length);
                     Assert.StartsWith("$TANAV," + Now.AddMinutes(-15).ToString("dd/MM/yyyy HH:mm:ss") + ",A,4312.000,N,00512.000,E,D,8.00,A,050,", Lines[2]);
+
+                    // A refused account, or a folder that is missing, ends the download as failed.
+                    foreach (string[] Case in new[] { new[] { "wrong", Dir }, new[] { "demo", Path.Combine(Dir, "missing") } })
+                    {
+                        bool? Ok = null;
+                        new OtherBoatDownloader("demo", Case[0], Case[1], (Id, Name, DownloadOk, Count, Last, Queue) => Ok = DownloadOk).AddDownload(777, "Autre", Now.AddHours(-1), 1, 3);
+                        Ui.Pump(() => Ok != null);
+                        Assert.False(Ok);
+                    }
                 }
             });
         }

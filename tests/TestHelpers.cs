@@ -120,6 +120,15 @@ namespace VelbeTo.Tests
             XCloseDisplay(Display);
         }
 
+        /// <summary>Runs Body as on a machine set to a culture, such as de-DE with its "." dates and "," decimals, on every thread.</summary>
+        public static void InCulture(string Name, Action Body)
+        {
+            System.Globalization.CultureInfo Saved = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo(Name);
+            try { Body(); }
+            finally { Thread.CurrentThread.CurrentCulture = Saved; System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null; }
+        }
+
         public static object Field(object Owner, string Name, Type DeclaringType = null)
         {
             return (DeclaringType ?? Owner.GetType()).GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Owner);

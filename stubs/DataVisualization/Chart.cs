@@ -1,7 +1,7 @@
 // Stand-in for System.Windows.Forms.DataVisualization: Mono ships the assembly, but its
 // Chart.ChartAreas.Add throws NotImplementedException, so GraphElement's chart cannot open.
 // Same type names and member signatures as the ones GraphElement and its designer file
-// use (StepLine keeps the framework's value, 5); the chart draws each series' points as a
+// use (StepLine and DateTime keep the framework's values, 5 and 8); the chart draws each series' points as a
 // plain step line scaled to the points' range. It is copied next to VelbeTo.exe, where
 // Mono loads it before its own copy, and not referenced at build time.
 using System.Collections.ObjectModel;
@@ -16,6 +16,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
         StepLine = 5
     }
 
+    public enum ChartValueType
+    {
+        DateTime = 8
+    }
+
     public abstract class ChartNamedElement
     {
         public virtual string Name { get; set; }
@@ -27,7 +32,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public class DataPoint
     {
-        public double XValue;
+        public double XValue { get; set; }
         public double YValue;
     }
 
@@ -44,6 +49,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
     {
         public string ChartArea { get; set; }
         public SeriesChartType ChartType { get; set; }
+        public ChartValueType XValueType { get; set; }
         public DataPointCollection Points { get; } = new DataPointCollection();
     }
 
