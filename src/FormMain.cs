@@ -43,8 +43,8 @@ namespace VelbeTo
                 From = LocalLast.AddSeconds(1);
             }
             url = url.Replace("<FROM>", GetPosix(From).ToString());
-            url = url.Replace("<EMAIL>", Properties.Settings.Default.UserLogin.Trim(new char[] { ' ' }));
-            url = url.Replace("<PASS>", Properties.Settings.Default.Password.Trim(new char[] { ' ' }));
+            url = url.Replace("<EMAIL>", Uri.EscapeDataString(Properties.Settings.Default.UserLogin.Trim(new char[] { ' ' })));
+            url = url.Replace("<PASS>", Uri.EscapeDataString(Properties.Settings.Default.Password.Trim(new char[] { ' ' })));
             url = url + "&ts=" + ((uint)DateTime.UtcNow.Ticks).ToString();
             WebClient ws = new WebClient();
             ws.DownloadDataCompleted += WebClient_DownloadDataCompleted;

@@ -34,8 +34,8 @@ namespace VelbeTo
             string url = "http://tracking.example/xml3.xml?id=<BoatId>&user=<EMAIL>&pass=<PASS>&from=<FROM>";
             url = url.Replace("<BoatId>", BoatId);
             url = url.Replace("<FROM>", GetPosix(dateTimePickerFrom.Value).ToString());
-            url = url.Replace("<EMAIL>", UserLogin.Trim(new char[] { ' ' }));
-            url = url.Replace("<PASS>", Password.Trim(new char[] { ' ' }));
+            url = url.Replace("<EMAIL>", Uri.EscapeDataString(UserLogin.Trim(new char[] { ' ' })));
+            url = url.Replace("<PASS>", Uri.EscapeDataString(Password.Trim(new char[] { ' ' })));
             WebClient ws = new WebClient();
             ws.DownloadDataCompleted += WebClient_DownloadDataCompleted;
             ws.DownloadDataAsync(new Uri(url));

@@ -101,7 +101,7 @@ namespace VelbeTo.Tests
                 {
                     Assert.StartsWith("Erreur : ", GetPositions(F));
                     Assert.True(((ToolStripButton)Ui.Field(F, "toolStripButton2")).Enabled);
-                    Properties.Settings.Default.Password = "demo";
+                    Properties.Settings.Default.Password = "de&mo";
                     WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", 1);
                     try
                     {
@@ -314,7 +314,7 @@ namespace VelbeTo.Tests
                     Assert.StartsWith("$TANAV," + Now.AddMinutes(-15).ToString("dd/MM/yyyy HH:mm:ss") + ",A,4312.000,N,00512.000,E,D,8.00,A,050,", Lines[2]);
 
                     // A refused account, or a folder that is missing, ends the download as failed.
-                    foreach (string[] Case in new[] { new[] { "wrong", Dir }, new[] { "demo", Path.Combine(Dir, "missing") } })
+                    foreach (string[] Case in new[] { new[] { "wrong", Dir }, new[] { "de&mo", Path.Combine(Dir, "missing") } })
                     {
                         bool? Ok = null;
                         new OtherBoatDownloader("demo", Case[0], Case[1], (Id, Name, DownloadOk, Count, Last, Queue) => Ok = DownloadOk).AddDownload(777, "Autre", Now.AddHours(-1), 1, 3);

@@ -145,7 +145,8 @@ namespace VelbeTo.Tests
     {
         public static readonly DateTime Now = new DateTime(DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond);
 
-        public static void Configure(string Parameters = "", string Password = "demo")
+        /// <summary>Settings of boat 1234 with the stub server's account, whose password holds an "&amp;" that the URL must escape.</summary>
+        public static void Configure(string Parameters = "", string Password = "de&mo")
         {
             Properties.Settings.Default.Reset();
             Properties.Settings.Default.BoatId = "1234";
@@ -210,7 +211,7 @@ namespace VelbeTo.Tests
             Probe.Stop();
             string Dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(Dir, "stubs", "server", "tracking_server.py"))) Dir = Path.GetDirectoryName(Dir);
-            Server = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --port {1} --user demo --pass demo \"{2}\"",
+            Server = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --port {1} --user demo --pass de&mo \"{2}\"",
                 Path.Combine(Dir, "stubs", "server", "tracking_server.py"), Port, DataFile)) { UseShellExecute = false, RedirectStandardError = true });
             Server.BeginErrorReadLine();
             WebRequest.DefaultWebProxy = Proxy = new WebProxy("127.0.0.1", Port);
