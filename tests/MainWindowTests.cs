@@ -161,7 +161,8 @@ namespace VelbeTo.Tests
                     Assert.Equal(new[] { "Sog" }, Charts(F).Select(G => G.VarName));
                     TickGraph(F, "Sog");
                     Assert.Empty(Charts(F));
-                    // A header click (row -1, which Mono's grid does not raise) ticks nothing; in a grid sorted by name, row 0 is Cog.
+                    // A header click (row -1, raised here as Mono's grid does not) ticks nothing;
+                    // in a grid sorted by name, row 0 is Cog.
                     DataGridView Grid = (DataGridView)Ui.Field(F, "dataGridView1");
                     Ui.Call(F, "DataGridView1_CellClick", Grid, new DataGridViewCellEventArgs(0, -1));
                     Grid.Sort(Grid.Columns[1], System.ComponentModel.ListSortDirection.Ascending);

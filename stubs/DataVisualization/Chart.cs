@@ -1,9 +1,9 @@
 // Stand-in for System.Windows.Forms.DataVisualization: Mono ships the assembly, but its
 // Chart.ChartAreas.Add throws NotImplementedException, so GraphElement's chart cannot open.
 // Same type names and member signatures as the ones GraphElement and its designer file
-// use (StepLine and DateTime keep the framework's values, 5 and 8); the chart draws each series' points as a
-// plain step line scaled to the points' range. It is copied next to VelbeTo.exe, where
-// Mono loads it before its own copy, and not referenced at build time.
+// use (StepLine and DateTime keep the framework's values, 5 and 8); the chart draws each
+// series' points as a plain step line scaled to the points' range. It is copied next to
+// VelbeTo.exe, where Mono loads it before its own copy, and not referenced at build time.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
