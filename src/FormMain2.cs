@@ -514,7 +514,7 @@ namespace VelbeTo
             toolStripButton2.Enabled = true;
             UseWaitCursor = false;
             dataGridView1.Cursor = Cursors.Default;
-            ((WebClient)sender).Disposed += FormMain2_Disposed;
+            ((WebClient)sender).Disposed += WebClient_Disposed;
             ((WebClient)sender).CancelAsync();
             ((WebClient)sender).Dispose();
 
@@ -567,7 +567,7 @@ namespace VelbeTo
         }
 
 
-        private void FormMain2_Disposed(object sender, EventArgs e)
+        private void WebClient_Disposed(object sender, EventArgs e)
         {
             DownloadOtherBoats();
         }

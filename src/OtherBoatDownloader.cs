@@ -139,7 +139,7 @@ namespace VelbeTo
 
             NewPos = TraitData(stream);
 
-            ((WebClient)sender).Disposed += OtherBoatDownloader_Disposed;
+            ((WebClient)sender).Disposed += WebClient_Disposed;
             try
             {
                 ((WebClient)sender).CancelAsync();
@@ -148,7 +148,7 @@ namespace VelbeTo
             catch { }
         }
 
-        private void OtherBoatDownloader_Disposed(object sender, EventArgs e)
+        private void WebClient_Disposed(object sender, EventArgs e)
         {
             SetDownloadEnd(DownloadOk, NewPos);
         }
