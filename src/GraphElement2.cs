@@ -63,17 +63,16 @@ namespace VelbeTo
         }
 
         /// <summary>
-        /// This converts axis hours back to a DateTime; 36000000000 is the number of ticks in one
-        /// hour.
+        /// This converts axis hours back to a DateTime.
         /// </summary>
-        private DateTime TickToDT(double Value)
+        private DateTime HoursToDT(double Value)
         {
             // An unset axis limit arrives as NaN and is mapped to DateTime.MinValue.
             if (Double.IsNaN(Value))
             {
                 Value = DateTime.MinValue.Ticks;
             }
-            else Value *= 36000000000;
+            else Value *= TimeSpan.TicksPerHour;
 
             // Clamping keeps a scroll or zoom past the calendar limits from throwing in the
             // DateTime constructor.
@@ -82,11 +81,11 @@ namespace VelbeTo
             return new DateTime((long)(Value));                
         }
 
-        private double DTtoTick(DateTime Value)
+        private double DTtoHours(DateTime Value)
         {
             try
             {
-                return Value.Ticks / 36000000000.0;
+                return Value.Ticks / (double)TimeSpan.TicksPerHour;
             }
             catch
             {
@@ -121,13 +120,13 @@ namespace VelbeTo
                 this.cartesianChart1.SuspendLayout();
                 // The axis is written only when the value differs, so an unchanged range leaves
                 // the axis untouched.
-                if (DTtoTick(Controller.XMin) != this.cartesianChart1.AxisX[0].MinValue)
+                if (DTtoHours(Controller.XMin) != this.cartesianChart1.AxisX[0].MinValue)
                 {
-                    this.cartesianChart1.AxisX[0].MinValue = DTtoTick(Controller.XMin);
+                    this.cartesianChart1.AxisX[0].MinValue = DTtoHours(Controller.XMin);
                 }
-                if ((DTtoTick(Controller.XMax) != this.cartesianChart1.AxisX[0].MaxValue))
+                if ((DTtoHours(Controller.XMax) != this.cartesianChart1.AxisX[0].MaxValue))
                 {
-                    this.cartesianChart1.AxisX[0].MaxValue = DTtoTick(Controller.XMax);
+                    this.cartesianChart1.AxisX[0].MaxValue = DTtoHours(Controller.XMax);
                 }
                 this.cartesianChart1.ResumeLayout();
             }
@@ -143,8 +142,8 @@ namespace VelbeTo
             {
                 // This chart is passed as the updater so that Controller_RangeChange skips it when
                 // the change comes back.
-                Controller.SetXMin(TickToDT(((LiveCharts.Wpf.Axis)eventArgs.Axis).MinValue), this);
-                Controller.SetXMax(TickToDT(((LiveCharts.Wpf.Axis)eventArgs.Axis).MaxValue), this);
+                Controller.SetXMin(HoursToDT(((LiveCharts.Wpf.Axis)eventArgs.Axis).MinValue), this);
+                Controller.SetXMax(HoursToDT(((LiveCharts.Wpf.Axis)eventArgs.Axis).MaxValue), this);
             }
             catch
             {

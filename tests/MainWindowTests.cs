@@ -221,13 +221,13 @@ namespace VelbeTo.Tests
                     Assert.Equal(5.0, Current.Rows.Find("Cog")["Mean"]);
                     Assert.Equal(180.0, Current.Rows.Find("Twa")["Mean"]);
                     Assert.Equal(43.123457, Current.Rows.Find("Lat")["Mean"]);
-                    Ui.Pump(() => Charts(F).All(G => XAxis(G).MinValue == Now.AddMinutes(-45).Ticks / 36000000000.0));
+                    Ui.Pump(() => Charts(F).All(G => XAxis(G).MinValue == Now.AddMinutes(-45).Ticks / (double)TimeSpan.TicksPerHour));
 
                     // A user's zoom on one chart: the pickers and the other chart follow.
                     GraphElement2 Sog = Charts(F).Single(G => G.VarName == "Sog");
                     Ui.Call(Ui.Field(Sog, "cartesianChart1"), "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 250, 100, 120));
                     double ZoomedMin = XAxis(Sog).MinValue;
-                    Assert.True(ZoomedMin > Now.AddMinutes(-45).Ticks / 36000000000.0);
+                    Assert.True(ZoomedMin > Now.AddMinutes(-45).Ticks / (double)TimeSpan.TicksPerHour);
                     Ui.Pump(() => Start.Value > Now.AddMinutes(-45) && XAxis(Charts(F).Single(G => G.VarName == "Cog")).MinValue == ZoomedMin);
                 }
             }));
