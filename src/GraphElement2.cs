@@ -43,7 +43,7 @@ namespace VelbeTo
             this.cartesianChart1.AxisY.Add(new LiveCharts.Wpf.Axis { Title = VarName, Name = VarName, IsMerged = false });            
             this.cartesianChart1.AxisX.Add(new LiveCharts.Wpf.Axis { LabelFormatter = value => MyFormatter(value), IsMerged = false});            
             this.cartesianChart1.DisableAnimations = true;
-            this.cartesianChart1.AxisX[0].RangeChanged += GraphElement2_RangeChanged1;            
+            this.cartesianChart1.AxisX[0].RangeChanged += AxisX_RangeChanged;            
             this.cartesianChart1.UpdaterTick += CartesianChart1_UpdaterTick;
             this.Controller.RangeChange += Controller_RangeChange;
             // The data is loaded only after the handlers are attached, so the first
@@ -53,7 +53,7 @@ namespace VelbeTo
 
         public void Close()
         {
-            this.cartesianChart1.AxisX[0].RangeChanged -= GraphElement2_RangeChanged1;            
+            this.cartesianChart1.AxisX[0].RangeChanged -= AxisX_RangeChanged;            
             this.cartesianChart1.UpdaterTick -= CartesianChart1_UpdaterTick;
             this.Controller.RangeChange -= Controller_RangeChange;
         }
@@ -135,7 +135,7 @@ namespace VelbeTo
             }
         }
 
-        private void GraphElement2_RangeChanged1(LiveCharts.Events.RangeChangedEventArgs eventArgs)
+        private void AxisX_RangeChanged(LiveCharts.Events.RangeChangedEventArgs eventArgs)
         {
             Updating = true;
             try
