@@ -160,7 +160,7 @@ namespace VelbeTo
             protected int Count = 0;
             double Cumul = 0;
 
-            public virtual double Value { get { return Cumul / (double)Count; } }
+            public virtual double Value { get { return Cumul / Count; } }
 
             public virtual void Add(double Value)
             {
@@ -178,7 +178,7 @@ namespace VelbeTo
             public override double Value
             {
                 get {
-                    double r = Math.Atan2(CumulSin / (double)Count, CumulCos / (double)Count);
+                    double r = Math.Atan2(CumulSin / Count, CumulCos / Count);
                     r = 180 * r / Math.PI;
                     while (r >= 360)
                     {
@@ -217,7 +217,7 @@ namespace VelbeTo
             {
                 get
                 {
-                    double r = Math.Atan2(CumulSin / (double)Count, CumulCos / (double)Count);
+                    double r = Math.Atan2(CumulSin / Count, CumulCos / Count);
                     if (r != 0)
                     {
                         r = 180 * r / Math.PI;
@@ -1002,12 +1002,11 @@ namespace VelbeTo
             DateTime Last = Properties.Settings.Default.AdrenaLast;
             try
             {
-                string Name = BoatName;
                 Trace Trk = new Trace();
                 Trk.Hull = TraceHull.Ketch;
                 Trk.Lenght = 18;
                 Trk.Width = 4;
-                Trk.Name = Name;
+                Trk.Name = BoatName;
 
                 Trk.XDRvars.AllowNew = true;
                 string[] Maps = Parameters.ReadAllString("adrena.varxdr").ToArray();

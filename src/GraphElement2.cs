@@ -156,7 +156,7 @@ namespace VelbeTo
         {
             try
             {
-                return Value.Hour + (((double)Value.Minute) / ((double)100)) + (((double)Value.Second) / ((double)10000));
+                return Value.Hour + Value.Minute / 100.0 + Value.Second / 10000.0;
             }
             catch
             {

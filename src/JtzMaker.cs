@@ -24,8 +24,7 @@ namespace VelbeTo
             foreach (char c in Line)
             {
                 // The cast keeps only the low 8 bits of each UTF-16 char.
-                byte b = (byte)c;
-                WriteByte(b);
+                WriteByte((byte)c);
             }
             // Each line ends with CR LF.
             WriteByte(13);
@@ -77,7 +76,7 @@ namespace VelbeTo
             if (Coord < 0) dir = "S";
             double value = Math.Abs(Coord);
             left = (int)value;
-            right = ((double)(value - left)) * (double)60;
+            right = (value - left) * 60;
             // Minutes that round to 60.000 carry into the degrees.
             if (Math.Round(right, 3, MidpointRounding.AwayFromZero) >= 60) { left++; right = 0; }
             // For 43.5125 this builds "4330.750,N". The substrings rebuild the value around a
@@ -95,7 +94,7 @@ namespace VelbeTo
             if (Coord < 0) dir = "W";
             double value = Math.Abs(Coord);
             left = (int)value;
-            right = ((double)(value - left)) * (double)60;
+            right = (value - left) * 60;
             if (Math.Round(right, 3, MidpointRounding.AwayFromZero) >= 60) { left++; right = 0; }
             // Longitude uses three degree digits, so -5.25 gives "00515.000,W".
             res = left.ToString("000") + right.ToString("00.000") + "," + dir;
