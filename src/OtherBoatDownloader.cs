@@ -203,11 +203,11 @@ namespace VelbeTo
                         }
                     }
 
-                    Trace Next = new Trace();
-                    Next.Hull = 1;
-                    Next.Lenght = 18;
-                    Next.Width = 4;
-                    Next.Name = CurrentDownload.TraceName;
+                    Trace Trk = new Trace();
+                    Trk.Hull = 1;
+                    Trk.Lenght = 18;
+                    Trk.Width = 4;
+                    Trk.Name = CurrentDownload.TraceName;
                     List<LogElement> Elements = new List<LogElement>();
                     DateTime LastPointDT = CurrentDownload.SinceDT;
 
@@ -221,7 +221,7 @@ namespace VelbeTo
                         {
                             if (double.TryParse(Datas[LatId], System.Globalization.NumberStyles.Any, Enus, out double Lat) && double.TryParse(Datas[LonId], System.Globalization.NumberStyles.Any, Enus, out double Lon))
                             {
-                                LogElement NewLine = new LogElement(Next);
+                                LogElement NewLine = new LogElement(Trk);
                                 NewLine.GpsDT.Value = TimestampDT;
                                 NewLine.PcDT.Value = TimestampDT;
                                 NewLine.Position.Lat = Lat;
@@ -242,18 +242,18 @@ namespace VelbeTo
                         if (!System.IO.Directory.Exists(DataDir.FullName + "\\Temp\\"))
                             System.IO.Directory.CreateDirectory(DataDir.FullName + "\\Temp\\");
 
-                        FileInfo NField = new FileInfo(DataDir.FullName + "\\Temp\\" + DateTime.UtcNow.ToString("yyyyMMddHHmmssfffff") + CurrentDownload.TraceName + ".jtz");
-                        Next.OpenWrite(NField.FullName);
+                        FileInfo TempFile = new FileInfo(DataDir.FullName + "\\Temp\\" + DateTime.UtcNow.ToString("yyyyMMddHHmmssfffff") + CurrentDownload.TraceName + ".jtz");
+                        Trk.OpenWrite(TempFile.FullName);
                         foreach (LogElement Elm in Elements)
                         {
-                            Next.WriteLine(Elm.GetFrame());
+                            Trk.WriteLine(Elm.GetFrame());
                         }
                         Res = Elements.Count;
-                        Next.Close();
+                        Trk.Close();
 
 
-                        string FinalPath = DestinationDir.TrimEnd('/', '\\') + "\\" + NField.Name;
-                        NField.MoveTo(FinalPath);
+                        string FinalPath = DestinationDir.TrimEnd('/', '\\') + "\\" + TempFile.Name;
+                        TempFile.MoveTo(FinalPath);
 
                         CurrentDownload.SinceDT = LastPointDT;
                     }
